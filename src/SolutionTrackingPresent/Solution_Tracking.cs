@@ -32,4 +32,46 @@ namespace SolutionTrackingPresent
 		/// </summary>
 		IntPtr ShowInFrame(IntPtr parent);
 	}
+
+	/// <summary>
+	/// The class the host program creates to open the viewer on a results database.
+	/// </summary>
+	[Guid("4ba0dae1-049e-4d81-a101-88f0278d276e")]
+	[ClassInterface(ClassInterfaceType.None)]
+	[ComVisible(true)]
+	public class SolutionTracking : ISolutionTracking
+	{
+		private string databasePath;
+		private GeneralInfoDataSrc generalInfoDataSrc;
+
+		/// <summary>
+		/// Connects to the database and reads the model and period descriptions, which the viewer
+		/// reads on load without asking for them.
+		/// </summary>
+		public string DatabasePath
+		{
+			get {return databasePath;}
+			set
+			{
+				databasePath = value;
+				generalInfoDataSrc = new GeneralInfoDataSrc();
+				generalInfoDataSrc.DatabaseConnection = new OleDbConnection(
+					"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + value);
+				generalInfoDataSrc.ReadDescriptions(DescriptionOptionType.Model);
+				generalInfoDataSrc.ReadDescriptions(DescriptionOptionType.Period);
+			}
+		}
+
+		public void Show()
+		{
+			new FrmSolutionMain(generalInfoDataSrc, IntPtr.Zero).Show();
+		}
+
+		public IntPtr ShowInFrame(IntPtr parent)
+		{
+			FrmSolutionMain aForm = new FrmSolutionMain(generalInfoDataSrc, parent);
+			aForm.Show();
+			return aForm.Handle;
+		}
+	}
 }
