@@ -42,16 +42,16 @@ namespace SolutionTrackingPresent {
 		private System.ComponentModel.Container components = null;
 		
 		/// <summary>
-		/// The four arrays are kept by reference, not copied, so picks made in the dialog land
-		/// directly in the caller's arrays. Load indexes colours 0 to 5 and styles 0 to 3, so each
+		/// The dialog works on copies of the four arrays, so the caller's arrays change only when it
+		/// takes the copies back after OK. Load indexes colours 0 to 5 and styles 0 to 3, so each
 		/// array needs at least that many entries.
 		/// </summary>
 		public FrmColorMarkerList(Color [] chartColors,Color [] postMipChartColors,MarkerStyleType [] markerStyles,MarkerStyleType [] postMipMarkerStyles) {
 			InitializeComponent();
-			this.chartColors = chartColors;
-			this.postMipChartColors = postMipChartColors;
-			this.markerStyles = markerStyles;
-			this.postMipMarkerStyles = postMipMarkerStyles;
+			this.chartColors = (Color [])chartColors.Clone();
+			this.postMipChartColors = (Color [])postMipChartColors.Clone();
+			this.markerStyles = (MarkerStyleType [])markerStyles.Clone();
+			this.postMipMarkerStyles = (MarkerStyleType [])postMipMarkerStyles.Clone();
 		}
 		protected override void Dispose(bool disposing) {
 			if (disposing) {
@@ -462,7 +462,7 @@ namespace SolutionTrackingPresent {
 						nOffsetX = 4;
 					}
 					dataMarkerArr[i] = new DataMarker(Color.Magenta,new Point(combMarker.Left + 50,combMarker.Top + 40 + 80 * i),(MarkerStyleType)combMarkerArr[i].SelectedIndex,nOffsetX);
-					// Writes straight into the caller's array.
+					// Writes into the dialog's copy.
 					markerStyles[i] = (MarkerStyleType)combMarkerArr[i].SelectedIndex;
 				}
 			}
@@ -483,14 +483,13 @@ namespace SolutionTrackingPresent {
 			}
 		}
 		private void btnOK_Click(object sender, System.EventArgs e) {
-			// The caller tests for OK. The colour and style arrays have already been updated while
-			// the dialog was open.
+			// The caller tests for OK and then takes the edited copies of the arrays.
 			DialogResult = DialogResult.OK;
 			Close();
 		}
 		private void btnCancel_Click(object sender, System.EventArgs e) {
-			// No result is set here, so the caller gets a result other than OK. Edits already
-			// written to the arrays stay in place.
+			// No result is set here, so the caller gets a result other than OK and keeps its own
+			// arrays; the edits stay in the dialog's copies.
 			Close();
 		}
 
@@ -533,7 +532,7 @@ namespace SolutionTrackingPresent {
 		}
 		
 		/// <summary>
-		/// Returns the array passed to the constructor, including any edits.
+		/// Returns the dialog's copy of the array passed to the constructor, including any edits.
 		/// </summary>
 		public Color [] ChartColors {
 			get {return chartColors;}

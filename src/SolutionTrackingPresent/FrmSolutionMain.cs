@@ -2475,10 +2475,10 @@ namespace SolutionTrackingPresent
 			axis1.SetLabelText(scrollNum, "");
 
 			axis1 = sChartDisplay.GetAxis(1, false);
-			// Pads the primary range by a tenth at each end. The end is computed from the already
-			// lowered start, so 0..10 becomes -1..11.1.
-			axis1.StartValue = axis1.StartValue -((axis1.EndValue-axis1.StartValue))/10;
-			axis1.EndValue = axis1.EndValue + ((axis1.EndValue-axis1.StartValue))/10;
+			// Pads the primary range by a tenth of it at each end, so 0..10 becomes -1..11.
+			double padding = (axis1.EndValue-axis1.StartValue)/10;
+			axis1.StartValue = axis1.StartValue - padding;
+			axis1.EndValue = axis1.EndValue + padding;
 
             // The secondary (occurrence) axis is reset to whole numbers from 0. EndValue 7 gives
             // end 8 with 8 labels and 16 marks; 33 gives end 35 with 35 marks and 7 labels; 87
