@@ -16,19 +16,19 @@ namespace SolutionTrackingTests
 			CaseInfoDataSrc cases = TestDatabase.Connect(new CaseInfoDataSrc(), path);
 			cases.FilterString = "CaseID = 2 AND MipState = 2";
 			Assert.True(cases.Read(ref rows));
-			Assert.Equal(new[] { 14, 15 }, Sorted(rows, r => ((CaseInfo)r).LPIterations));
+			Assert.Equal(new[] { 14, 15 }, Values(rows, r => ((CaseInfo)r).LPIterations));
 
 			QualityInfoDataSrc qualities = TestDatabase.Connect(new QualityInfoDataSrc(), path);
 			qualities.FilterString = "CaseID=1 And RecursedPool='POOL1' And RecursedQuality='SUL'";
 			Assert.True(qualities.Read(ref rows));
-			Assert.Equal(new[] { 1.0, 2.0 }, Sorted(rows, r => ((QualityInfo)r).RecursedValue));
-			QualityInfo first = (QualityInfo)new ArrayList(rows.Values).ToArray(typeof(QualityInfo)).GetValue(0);
-			Assert.Equal("", first.Model);
+			Assert.Equal(new[] { 1.0, 2.0 }, Values(rows, r => ((QualityInfo)r).RecursedValue));
+			foreach (QualityInfo row in rows.Values)
+				Assert.Equal("", row.Model);
 
 			DistributionInfoDataSrc coefficients = TestDatabase.Connect(new DistributionInfoDataSrc(), path);
 			coefficients.FilterString = "CaseID = 1 And DistDest = 'DEST2'";
 			Assert.True(coefficients.Read(ref rows));
-			Assert.Equal(new[] { 0.25 }, Sorted(rows, r => ((DistributionInfo)r).DistValue));
+			Assert.Equal(new[] { 0.25 }, Values(rows, r => ((DistributionInfo)r).DistValue));
 		}
 
 		[Fact]
@@ -97,8 +97,8 @@ namespace SolutionTrackingTests
 
 			Array filled = general.CloneCaseQualityData(1, 0, rows);
 			Assert.IsType<QualityInfo[]>(filled);
-			Assert.Equal(new[] { 1, 2, 3, 4 }, Sorted(filled, r => ((QualityInfo)r).RecursionPass));
-			Assert.Equal(new[] { 1.0, 1.0, 2.0, 2.0 }, Sorted(filled, r => ((QualityInfo)r).RecursedValue));
+			Assert.Equal(new[] { 1, 2, 3, 4 }, Values(filled, r => ((QualityInfo)r).RecursionPass));
+			Assert.Equal(new[] { 1.0, 1.0, 2.0, 2.0 }, Values(filled, r => ((QualityInfo)r).RecursedValue));
 
 			// A row stored only at the last pass gives that pass alone.
 			qualities.FilterString = "CaseID = 1 And RecursedQuality='API'";
@@ -108,7 +108,7 @@ namespace SolutionTrackingTests
 			DistributionInfo late = new DistributionInfo(1, 1, 2, "", "", "POOL1", "", "DEST3", 0);
 			late.DistValue = 0.7;
 			Array coefficients = general.CloneCaseDistributionData(1, 0, new DistributionInfo[] { late });
-			Assert.Equal(new[] { 2, 3, 4 }, Sorted(coefficients, r => ((DistributionInfo)r).RecursionPass));
+			Assert.Equal(new[] { 2, 3, 4 }, Values(coefficients, r => ((DistributionInfo)r).RecursionPass));
 			Assert.Equal(0.7, ((DistributionInfo)coefficients.GetValue(2)).DistValue);
 		}
 
@@ -121,7 +121,10 @@ namespace SolutionTrackingTests
 			Assert.Empty(general.CloneCaseDistributionData(1, 0, new DistributionInfo[0]));
 		}
 
-		private static T[] Sorted<T>(IEnumerable rows, Func<object, T> value)
+		/// <summary>
+		/// The value of each row, in the array's order, or sorted for a table's rows.
+		/// </summary>
+		private static T[] Values<T>(IEnumerable rows, Func<object, T> value)
 		{
 			ArrayList values = new ArrayList();
 			foreach (object row in rows is Hashtable ? ((Hashtable)rows).Values : rows)

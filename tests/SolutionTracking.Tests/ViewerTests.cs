@@ -91,6 +91,22 @@ namespace SolutionTrackingTests
 		}
 
 		[Fact]
+		public void ShowInFrameOpensTheViewerInsideTheHostWindow()
+		{
+			using (Form host = new Form())
+			{
+				host.Show();
+				ISolutionTracking tracking = new SolutionTracking();
+				tracking.DatabasePath = TestDatabase.Create(TestDatabase.Sample);
+				Form embedded = (Form)Control.FromHandle(tracking.ShowInFrame(host.Handle));
+				Assert.Same(host, embedded.Parent);
+				Assert.False(embedded.TopLevel);
+				Assert.Equal(DockStyle.Fill, embedded.Dock);
+				Assert.Equal(2, ((TreeView)embedded.Controls.Find("treeViewChartSelect", true)[0]).Nodes[0].Nodes.Count);
+			}
+		}
+
+		[Fact]
 		public void RunDataChartPlotsAMeasureWithPostMipPassesApart()
 		{
 			Draw(Node("Case 2", "Run Data", "LP Iterations"));
