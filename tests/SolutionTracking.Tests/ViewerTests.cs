@@ -1,5 +1,8 @@
 using System;
 using System.Collections;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.Reflection;
 using System.Windows.Forms;
 using SimpleCharting;
 using SolutionTrackingPresent;
@@ -16,10 +19,15 @@ namespace SolutionTrackingTests
 
 		public ViewerTests()
 		{
+			this.viewer = Open(TestDatabase.Sample);
+		}
+
+		private static Form Open(string rows)
+		{
 			ISolutionTracking tracking = new SolutionTracking();
-			tracking.DatabasePath = TestDatabase.Create(TestDatabase.Sample);
+			tracking.DatabasePath = TestDatabase.Create(rows);
 			tracking.Show();
-			this.viewer = Application.OpenForms[Application.OpenForms.Count - 1];
+			return Application.OpenForms[Application.OpenForms.Count - 1];
 		}
 
 		public void Dispose()
@@ -30,7 +38,12 @@ namespace SolutionTrackingTests
 
 		private TreeView Tree
 		{
-			get { return (TreeView)this.viewer.Controls.Find("treeViewChartSelect", true)[0]; }
+			get { return TreeOf(this.viewer); }
+		}
+
+		private static TreeView TreeOf(Form form)
+		{
+			return (TreeView)form.Controls.Find("treeViewChartSelect", true)[0];
 		}
 
 		private SChart Chart
@@ -40,7 +53,11 @@ namespace SolutionTrackingTests
 
 		private TreeNode Node(params string[] texts)
 		{
-			TreeNode node = this.Tree.Nodes[0];
+			return Descend(this.Tree.Nodes[0], texts);
+		}
+
+		private static TreeNode Descend(TreeNode node, string[] texts)
+		{
 			foreach (string text in texts)
 			{
 				TreeNode child = null;
@@ -80,6 +97,68 @@ namespace SolutionTrackingTests
 			return legends;
 		}
 
+		/// <summary>
+		/// Does the action while a timer answers the modal window it opens, as the user would.
+		/// </summary>
+		private static void Answer(Action action, Action<Form> answer)
+		{
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 50;
+				timer.Tick += delegate
+				{
+					foreach (Form form in Application.OpenForms)
+						if (form.Modal)
+						{
+							timer.Stop();
+							answer(form);
+							return;
+						}
+				};
+				timer.Start();
+				action();
+			}
+		}
+
+		/// <summary>
+		/// Clicks the button with this text, in a question box or in one of the viewer's dialogs.
+		/// </summary>
+		private static void Press(Form form, string text)
+		{
+			foreach (Control control in form.Controls)
+				if (control is Button && control.Text == text)
+					((Button)control).PerformClick();
+		}
+
+		private static Action<Form> Press(string text)
+		{
+			return delegate(Form form) { Press(form, text); };
+		}
+
+		private static void SetText(Form form, string name, string text)
+		{
+			form.Controls.Find(name, true)[0].Text = text;
+		}
+
+		/// <summary>
+		/// Calls a control's protected On... method, as Windows does for the event.
+		/// </summary>
+		private static void Raise(object target, string method, EventArgs args)
+		{
+			target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { args });
+		}
+
+		/// <summary>
+		/// A press on the node prepares the payload that DoDragDrop carries; the chart then gets it.
+		/// </summary>
+		private void Drop(TreeNode node)
+		{
+			this.Tree.SelectedNode = node;
+			Raise(this.Tree, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, node.Bounds.X, node.Bounds.Y, 0));
+			object payload = this.viewer.GetType().GetField("dragData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this.viewer);
+			Raise(this.Chart, "OnDragDrop", new DragEventArgs(new DataObject(payload), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+		}
+
 		[Fact]
 		public void ShowOpensTheViewerWithTheDatabaseCasesInItsTree()
 		{
@@ -88,6 +167,37 @@ namespace SolutionTrackingTests
 			Assert.Equal(new[] { "Case 1", "Case 2" }, Texts(this.Tree.Nodes[0].Nodes));
 			Assert.Equal(new[] { "Run Data", "Quality Data", "Distribution Data" }, Texts(Node("Case 1").Nodes));
 			Assert.Equal(new[] { "POOL1", "POOL2" }, Texts(Node("Case 1", "Quality Data", "Quality Values", "By Pools").Nodes));
+		}
+
+		[Fact]
+		public void ModelsAndPeriodsAddTreeLevelsAboveTheChartNodes()
+		{
+			string[] qualityLeaves = { "Quality Change By Occurance", "Quality Change By Relative Change", "Quality Values", "Out of Tolerance Property Values" };
+			const string oneModel = "INSERT INTO Descriptions VALUES ('Model', 'M1', 'Model one');";
+			const string periods = "INSERT INTO Descriptions VALUES ('Period', 'P1', 'Period one'), ('Period', 'P2', 'Period two');";
+			// A single model adds no level.
+			Assert.Equal(qualityLeaves, Children(TestDatabase.Sample + oneModel, "Case 1", "Quality Data"));
+			Assert.Equal(new[] { "Period one", "Period two" }, Children(TestDatabase.Sample + oneModel + periods, "Case 1", "Distribution Data"));
+			Assert.Equal(qualityLeaves, Children(TestDatabase.Sample + periods, "Case 1", "Quality Data", "Period two"));
+
+			string models = oneModel + periods + "INSERT INTO Descriptions VALUES ('Model', 'M2', 'Model two');";
+			Assert.Equal(new[] { "Model one", "Model two" }, Children(TestDatabase.Sample + models, "Case 2", "Quality Data"));
+			Assert.Equal(new[] { "Coefficient From Pool", "Coefficient To Pool", "Out of Tolerance Distribution Values" },
+				Children(TestDatabase.Sample + models, "Case 2", "Distribution Data", "Model two", "Period one"));
+		}
+
+		private static string[] Children(string rows, params string[] path)
+		{
+			Form form = Open(rows);
+			try
+			{
+				return Texts(Descend(TreeOf(form).Nodes[0], path).Nodes);
+			}
+			finally
+			{
+				form.Close();
+				form.Dispose();
+			}
 		}
 
 		[Fact]
@@ -176,6 +286,135 @@ namespace SolutionTrackingTests
 			Assert.Equal(1, this.Chart.ZoomRate);
 		}
 
+		[Fact]
+		public void QualityChangeChartRanksByRelativeChangeOverTheChosenRange()
+		{
+			Answer(() => Draw(Node("Case 1", "Quality Data", "Quality Change By Relative Change", "From...To...")), delegate(Form form)
+			{
+				SetText(form, "txtFrom", "2");
+				SetText(form, "txtTo", "3");
+				Press(form, "OK");
+			});
+			// Ranks 2 and 3 by change are APIPOOL1 (|30 - 20| / 30) and SULPOOL2 (0), seen once each.
+			Assert.Equal("From 2 To 3 Sorted By Change", this.Chart.Title);
+			Assert.Equal(1.1 / 3, this.Chart.GetAxis(1, false).EndValue, 9);
+			Assert.Equal(2, this.Chart.GetAxis(1, true).EndValue);
+
+			Answer(() => Click("&Chart", "&Maximum Quality Entries"), delegate(Form form)
+			{
+				SetText(form, "txtMaxEntries", "2");
+				Press(form, "OK");
+			});
+			Assert.Equal(new[] { "Top 2", "2nd 2", "3rd 2", "From...To..." }, Texts(Node("Case 2", "Quality Data", "Quality Change By Occurance").Nodes));
+			Draw(Node("Case 1", "Quality Data", "Quality Change By Occurance", "2nd 2"));
+			Assert.Equal("2nd 2 Sorted By Occur", this.Chart.Title);
+		}
+
+		[Fact]
+		public void DistributionPoolChartsPlotEachCoefficientOfThePool()
+		{
+			Node("Case 1", "Distribution Data", "Coefficient From Pool").Expand();
+			Draw(Node("Case 1", "Distribution Data", "Coefficient From Pool", "POOL1"));
+			Assert.Equal(new[] { "DEST1", "DEST2" }, Legends().ToArray());
+
+			Node("Case 1", "Distribution Data", "Coefficient To Pool").Expand();
+			Draw(Node("Case 1", "Distribution Data", "Coefficient To Pool", "DEST2"));
+			Assert.Equal("Distr Coeff To Pool DEST2", this.Chart.Title);
+			Assert.Equal(new[] { "POOL1" }, Legends().ToArray());
+		}
+
+		[Fact]
+		public void ListingTableColumnClickSortsOneWayThenTheOther()
+		{
+			Draw(Node("Case 1", "Distribution Data", "Out of Tolerance Distribution Values"));
+			ListView table = Table();
+			Raise(table, "OnColumnClick", new ColumnClickEventArgs(2));
+			Assert.Equal(new[] { "DEST2", "DEST1" }, Column(table, 1));
+			Raise(table, "OnColumnClick", new ColumnClickEventArgs(2));
+			Assert.Equal(new[] { "DEST1", "DEST2" }, Column(table, 1));
+		}
+
+		[Fact]
+		public void AddChartAndDropAddSeriesNewChartReplacesAndClearEmpties()
+		{
+			Draw(Node("Case 1", "Run Data", "LP Iterations"));
+			this.Tree.SelectedNode = Node("Case 1", "Run Data", "Objective Function");
+			Answer(() => Click("&Chart", "&Add Chart"), Press("Yes"));
+			Assert.Equal(new[] { "Case 1 LP Iterations", "Case 1 Objective Function" }, Legends().ToArray());
+			Assert.Equal("Objective Function", this.Chart.GetAxis(1, true).Title);
+
+			// A quality dropped on run data asks before it replaces them; another quality is added.
+			Node("Case 1", "Quality Data", "Quality Values").Expand();
+			Answer(() => Drop(Node("Case 1", "Quality Data", "Quality Values", "By Pools", "POOL1", "SUL")), Press("Yes"));
+			Assert.Equal(new[] { "SULPOOL1" }, Legends().ToArray());
+			Drop(Node("Case 1", "Quality Data", "Quality Values", "By Qualities", "API", "POOL1"));
+			Assert.Equal(new[] { "SULPOOL1", "APIPOOL1" }, Legends().ToArray());
+
+			Draw(Node("Case 2", "Run Data", "Objective Function"));
+			Assert.Equal(new[] { "Case 2 Objective Function(PreMip)", "Case 2 Objective Function(PostMip)" }, Legends().ToArray());
+			Answer(() => Click("&Chart", "&Clear Chart"), Press("Yes"));
+			Assert.Empty(this.Chart.GetCharts());
+		}
+
+		[Fact]
+		public void ChartOptionsReachTheChart()
+		{
+			Draw(Node("Case 1", "Run Data", "LP Iterations"));
+			Answer(() => Click("&Chart", "Change Scale..."), delegate(Form form)
+			{
+				SetText(form, "txtYStart", "0");
+				SetText(form, "txtYEnd", "100");
+				Press(form, "OK");
+			});
+			Assert.Equal(100, this.Chart.GetAxis(1, false).EndValue);
+
+			Answer(() => Click("&Chart", "&Legend Option..."), delegate(Form form)
+			{
+				((ComboBox)form.Controls.Find("cmbLegendOption", true)[0]).SelectedItem = LegendOptionType.BottomInLastSubPlot;
+				Press(form, "OK");
+			});
+			Assert.Equal(LegendOptionType.BottomInLastSubPlot, this.Chart.LegendOption);
+
+			Answer(() => Click("&Chart", "Color And Marker &List..."), delegate(Form form)
+			{
+				((ComboBox)form.Controls.Find("combMarker", true)[0]).SelectedIndex = (int)MarkerStyleType.TriangleMarker;
+				Press(form, "OK");
+			});
+			Draw(Node("Case 1", "Run Data", "Objective Function"));
+			Assert.Equal(MarkerStyleType.TriangleMarker, ((LineChart)new ArrayList(this.Chart.GetCharts())[0]).DataMarkerStyle);
+		}
+
+		[Fact]
+		public void PrintLaysTheListingTableOutOverPages()
+		{
+			Draw(Node("Case 1", "Quality Data", "Out of Tolerance Property Values"));
+			object document = this.viewer.GetType().GetField("printDocument", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this.viewer);
+			using (Bitmap page = new Bitmap(400, 400))
+			using (Graphics graphics = Graphics.FromImage(page))
+			{
+				// A page with room for the header and half a row takes one row; the other goes on the next.
+				int height = (int)((new Font(FontFamily.GenericSansSerif, 8).GetHeight(graphics) + 1) * 1.5);
+				PrintPageEventArgs shortPage = new PrintPageEventArgs(graphics, new Rectangle(10, 10, 300, height), new Rectangle(0, 0, 400, 400), null);
+				Raise(document, "OnPrintPage", shortPage);
+				Assert.True(shortPage.HasMorePages);
+				shortPage = new PrintPageEventArgs(graphics, new Rectangle(10, 10, 300, height), new Rectangle(0, 0, 400, 400), null);
+				Raise(document, "OnPrintPage", shortPage);
+				Assert.False(shortPage.HasMorePages);
+			}
+		}
+
+		[Fact]
+		public void FileNewOpensASecondViewerOnTheSameDatabase()
+		{
+			int open = Application.OpenForms.Count;
+			Click("&File", "New");
+			Form second = Application.OpenForms[Application.OpenForms.Count - 1];
+			Assert.Equal(open + 1, Application.OpenForms.Count);
+			Assert.Equal(this.viewer.Text, second.Text);
+			Assert.Equal(new[] { "Case 1", "Case 2" }, Texts(TreeOf(second).Nodes[0].Nodes));
+			second.Close();
+		}
+
 		private ListView Table()
 		{
 			foreach (Control control in this.Chart.Parent.Controls)
@@ -191,6 +430,14 @@ namespace SolutionTrackingTests
 				rows.Add(item.Text + " " + item.SubItems[1].Text + " " + item.SubItems[2].Text);
 			rows.Sort();
 			return (string[])rows.ToArray(typeof(string));
+		}
+
+		private static string[] Column(ListView table, int column)
+		{
+			ArrayList texts = new ArrayList();
+			foreach (ListViewItem item in table.Items)
+				texts.Add(item.SubItems[column].Text);
+			return (string[])texts.ToArray(typeof(string));
 		}
 
 		private static string[] Texts(TreeNodeCollection nodes)
