@@ -16,7 +16,7 @@ namespace SolutionTrackingTests
 			return (T)form.Controls.Find(name, true)[0];
 		}
 
-		private static void SetText(Form form, string name, string text)
+		internal static void SetText(Form form, string name, string text)
 		{
 			Find<TextBox>(form, name).Text = text;
 		}

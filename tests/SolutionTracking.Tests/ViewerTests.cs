@@ -16,24 +16,30 @@ namespace SolutionTrackingTests
 	public class ViewerTests : IDisposable
 	{
 		private readonly Form viewer;
+		private readonly ArrayList opened = new ArrayList();
 
 		public ViewerTests()
 		{
 			this.viewer = Open(TestDatabase.Sample);
 		}
 
-		private static Form Open(string rows)
+		private Form Open(string rows)
 		{
 			ISolutionTracking tracking = new SolutionTracking();
 			tracking.DatabasePath = TestDatabase.Create(rows);
 			tracking.Show();
-			return Application.OpenForms[Application.OpenForms.Count - 1];
+			Form form = Application.OpenForms[Application.OpenForms.Count - 1];
+			this.opened.Add(form);
+			return form;
 		}
 
 		public void Dispose()
 		{
-			this.viewer.Close();
-			this.viewer.Dispose();
+			foreach (Form form in this.opened)
+			{
+				form.Close();
+				form.Dispose();
+			}
 		}
 
 		private TreeView Tree
@@ -135,11 +141,6 @@ namespace SolutionTrackingTests
 			return delegate(Form form) { Press(form, text); };
 		}
 
-		private static void SetText(Form form, string name, string text)
-		{
-			form.Controls.Find(name, true)[0].Text = text;
-		}
-
 		/// <summary>
 		/// Calls a control's protected On... method, as Windows does for the event.
 		/// </summary>
@@ -155,8 +156,12 @@ namespace SolutionTrackingTests
 		{
 			this.Tree.SelectedNode = node;
 			Raise(this.Tree, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, node.Bounds.X, node.Bounds.Y, 0));
-			object payload = this.viewer.GetType().GetField("dragData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this.viewer);
-			Raise(this.Chart, "OnDragDrop", new DragEventArgs(new DataObject(payload), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+			Raise(this.Chart, "OnDragDrop", new DragEventArgs(new DataObject(Field("dragData")), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+		}
+
+		private object Field(string name)
+		{
+			return this.viewer.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this.viewer);
 		}
 
 		[Fact]
@@ -176,28 +181,19 @@ namespace SolutionTrackingTests
 			const string oneModel = "INSERT INTO Descriptions VALUES ('Model', 'M1', 'Model one');";
 			const string periods = "INSERT INTO Descriptions VALUES ('Period', 'P1', 'Period one'), ('Period', 'P2', 'Period two');";
 			// A single model adds no level.
-			Assert.Equal(qualityLeaves, Children(TestDatabase.Sample + oneModel, "Case 1", "Quality Data"));
-			Assert.Equal(new[] { "Period one", "Period two" }, Children(TestDatabase.Sample + oneModel + periods, "Case 1", "Distribution Data"));
-			Assert.Equal(qualityLeaves, Children(TestDatabase.Sample + periods, "Case 1", "Quality Data", "Period two"));
+			Assert.Equal(qualityLeaves, Children(Open(TestDatabase.Sample + oneModel), "Case 1", "Quality Data"));
+			Assert.Equal(new[] { "Period one", "Period two" }, Children(Open(TestDatabase.Sample + oneModel + periods), "Case 1", "Distribution Data"));
+			Assert.Equal(qualityLeaves, Children(Open(TestDatabase.Sample + periods), "Case 1", "Quality Data", "Period two"));
 
-			string models = oneModel + periods + "INSERT INTO Descriptions VALUES ('Model', 'M2', 'Model two');";
-			Assert.Equal(new[] { "Model one", "Model two" }, Children(TestDatabase.Sample + models, "Case 2", "Quality Data"));
+			Form models = Open(TestDatabase.Sample + oneModel + periods + "INSERT INTO Descriptions VALUES ('Model', 'M2', 'Model two');");
+			Assert.Equal(new[] { "Model one", "Model two" }, Children(models, "Case 2", "Quality Data"));
 			Assert.Equal(new[] { "Coefficient From Pool", "Coefficient To Pool", "Out of Tolerance Distribution Values" },
-				Children(TestDatabase.Sample + models, "Case 2", "Distribution Data", "Model two", "Period one"));
+				Children(models, "Case 2", "Distribution Data", "Model two", "Period one"));
 		}
 
-		private static string[] Children(string rows, params string[] path)
+		private static string[] Children(Form form, params string[] path)
 		{
-			Form form = Open(rows);
-			try
-			{
-				return Texts(Descend(TreeOf(form).Nodes[0], path).Nodes);
-			}
-			finally
-			{
-				form.Close();
-				form.Dispose();
-			}
+			return Texts(Descend(TreeOf(form).Nodes[0], path).Nodes);
 		}
 
 		[Fact]
@@ -291,8 +287,8 @@ namespace SolutionTrackingTests
 		{
 			Answer(() => Draw(Node("Case 1", "Quality Data", "Quality Change By Relative Change", "From...To...")), delegate(Form form)
 			{
-				SetText(form, "txtFrom", "2");
-				SetText(form, "txtTo", "3");
+				DialogTests.SetText(form, "txtFrom", "2");
+				DialogTests.SetText(form, "txtTo", "3");
 				Press(form, "OK");
 			});
 			// Ranks 2 and 3 by change are APIPOOL1 (|30 - 20| / 30) and SULPOOL2 (0), seen once each.
@@ -302,7 +298,7 @@ namespace SolutionTrackingTests
 
 			Answer(() => Click("&Chart", "&Maximum Quality Entries"), delegate(Form form)
 			{
-				SetText(form, "txtMaxEntries", "2");
+				DialogTests.SetText(form, "txtMaxEntries", "2");
 				Press(form, "OK");
 			});
 			Assert.Equal(new[] { "Top 2", "2nd 2", "3rd 2", "From...To..." }, Texts(Node("Case 2", "Quality Data", "Quality Change By Occurance").Nodes));
@@ -362,8 +358,8 @@ namespace SolutionTrackingTests
 			Draw(Node("Case 1", "Run Data", "LP Iterations"));
 			Answer(() => Click("&Chart", "Change Scale..."), delegate(Form form)
 			{
-				SetText(form, "txtYStart", "0");
-				SetText(form, "txtYEnd", "100");
+				DialogTests.SetText(form, "txtYStart", "0");
+				DialogTests.SetText(form, "txtYEnd", "100");
 				Press(form, "OK");
 			});
 			Assert.Equal(100, this.Chart.GetAxis(1, false).EndValue);
@@ -388,18 +384,18 @@ namespace SolutionTrackingTests
 		public void PrintLaysTheListingTableOutOverPages()
 		{
 			Draw(Node("Case 1", "Quality Data", "Out of Tolerance Property Values"));
-			object document = this.viewer.GetType().GetField("printDocument", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this.viewer);
+			object document = Field("printDocument");
 			using (Bitmap page = new Bitmap(400, 400))
 			using (Graphics graphics = Graphics.FromImage(page))
 			{
 				// A page with room for the header and half a row takes one row; the other goes on the next.
 				int height = (int)((new Font(FontFamily.GenericSansSerif, 8).GetHeight(graphics) + 1) * 1.5);
-				PrintPageEventArgs shortPage = new PrintPageEventArgs(graphics, new Rectangle(10, 10, 300, height), new Rectangle(0, 0, 400, 400), null);
-				Raise(document, "OnPrintPage", shortPage);
-				Assert.True(shortPage.HasMorePages);
-				shortPage = new PrintPageEventArgs(graphics, new Rectangle(10, 10, 300, height), new Rectangle(0, 0, 400, 400), null);
-				Raise(document, "OnPrintPage", shortPage);
-				Assert.False(shortPage.HasMorePages);
+				foreach (bool morePages in new[] { true, false })
+				{
+					PrintPageEventArgs shortPage = new PrintPageEventArgs(graphics, new Rectangle(10, 10, 300, height), new Rectangle(0, 0, 400, 400), null);
+					Raise(document, "OnPrintPage", shortPage);
+					Assert.Equal(morePages, shortPage.HasMorePages);
+				}
 			}
 		}
 
