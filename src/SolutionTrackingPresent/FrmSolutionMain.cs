@@ -2957,10 +2957,9 @@ namespace SolutionTrackingPresent
 		/// </summary>
 		private void treeViewChartSelect_MouseDown(object sender, MouseEventArgs e)
 		{
-			// A double click goes straight to charting and arms no drag.
+			// A double click arms no drag; the DoubleClick event that follows it charts.
 			if(e.Clicks >= 2)
 			{
-				treeViewChartSelect_DoubleClick(sender, e);
 				return;
 			}
 

@@ -104,19 +104,23 @@ namespace SolutionTrackingTests
 		}
 
 		/// <summary>
-		/// Does the action while a timer answers the modal window it opens, as the user would.
+		/// Does the action while a timer answers each modal window it opens, as the user would,
+		/// and tells how many it answered.
 		/// </summary>
-		private static void Answer(Action action, Action<Form> answer)
+		private static int Answer(Action action, Action<Form> answer)
 		{
+			int answered = 0;
+			Form last = null;
 			using (Timer timer = new Timer())
 			{
 				timer.Interval = 50;
 				timer.Tick += delegate
 				{
 					foreach (Form form in Application.OpenForms)
-						if (form.Modal)
+						if (form.Modal && form != last)
 						{
-							timer.Stop();
+							last = form;
+							answered++;
 							answer(form);
 							return;
 						}
@@ -124,6 +128,7 @@ namespace SolutionTrackingTests
 				timer.Start();
 				action();
 			}
+			return answered;
 		}
 
 		/// <summary>
@@ -304,6 +309,21 @@ namespace SolutionTrackingTests
 			Assert.Equal(new[] { "Top 2", "2nd 2", "3rd 2", "From...To..." }, Texts(Node("Case 2", "Quality Data", "Quality Change By Occurance").Nodes));
 			Draw(Node("Case 1", "Quality Data", "Quality Change By Occurance", "2nd 2"));
 			Assert.Equal("2nd 2 Sorted By Occur", this.Chart.Title);
+		}
+
+		[Fact]
+		public void DoubleClickOnFromToShowsTheDialogOnce()
+		{
+			TreeNode node = Node("Case 1", "Quality Data", "Quality Change By Relative Change", "From...To...");
+			this.Tree.SelectedNode = node;
+			// The platform raises MouseDown with two clicks, then DoubleClick, for one double click.
+			int shown = Answer(delegate
+			{
+				Raise(this.Tree, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 2, node.Bounds.X, node.Bounds.Y, 0));
+				Raise(this.Tree, "OnDoubleClick", EventArgs.Empty);
+			}, Press("OK"));
+			Assert.Equal(1, shown);
+			Assert.Equal("From 1 To 3 Sorted By Change", this.Chart.Title);
 		}
 
 		[Fact]
