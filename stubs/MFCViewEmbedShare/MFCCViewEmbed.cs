@@ -23,5 +23,19 @@ namespace MFCViewEmbedShare
 				host.Controls.Add(this);
 			}
 		}
+
+		/// <summary>
+		/// As the host does, an embedded form's menu is shown in the window that holds it. Mono opens
+		/// no drop-down of a MainMenu moved to another form, so that window gets a copy; the copy's
+		/// items keep their Click handlers.
+		/// </summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			if(!this.TopLevel && this.Menu != null)
+			{
+				this.Parent.FindForm().Menu = this.Menu.CloneMenu();
+			}
+		}
 	}
 }

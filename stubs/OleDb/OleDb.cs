@@ -17,7 +17,7 @@ namespace System.Data.OleDb
 		}
 	}
 
-	public sealed class OleDbConnection : IDisposable
+	public sealed class OleDbConnection
 	{
 		private string connectionString;
 		private SqliteConnection connection;
@@ -25,11 +25,6 @@ namespace System.Data.OleDb
 		public OleDbConnection(string connectionString)
 		{
 			this.connectionString = connectionString;
-		}
-
-		public string ConnectionString
-		{
-			get { return this.connectionString; }
 		}
 
 		public ConnectionState State
@@ -75,14 +70,9 @@ namespace System.Data.OleDb
 				this.connection = null;
 			}
 		}
-
-		public void Dispose()
-		{
-			Close();
-		}
 	}
 
-	public sealed class OleDbCommand : IDisposable
+	public sealed class OleDbCommand
 	{
 		private SqliteCommand command;
 		private OleDbParameterCollection parameters;
@@ -109,23 +99,6 @@ namespace System.Data.OleDb
 				throw new OleDbException(ex.Message, ex);
 			}
 		}
-
-		public object ExecuteScalar()
-		{
-			try
-			{
-				return this.command.ExecuteScalar();
-			}
-			catch(SqliteException ex)
-			{
-				throw new OleDbException(ex.Message, ex);
-			}
-		}
-
-		public void Dispose()
-		{
-			this.command.Dispose();
-		}
 	}
 
 	/// <summary>
@@ -149,7 +122,7 @@ namespace System.Data.OleDb
 		}
 	}
 
-	public sealed class OleDbDataReader : IDisposable
+	public sealed class OleDbDataReader
 	{
 		private SqliteDataReader reader;
 
@@ -178,11 +151,6 @@ namespace System.Data.OleDb
 		public void Close()
 		{
 			this.reader.Close();
-		}
-
-		public void Dispose()
-		{
-			Close();
 		}
 	}
 }

@@ -43,8 +43,7 @@ namespace SimpleCharting
 
 	public enum BorderStyleType
 	{
-		BorderNone,
-		BorderSingle
+		BorderNone
 	}
 
 	public class Axis

@@ -48,8 +48,6 @@ namespace SimpleCharting
 			set
 			{
 				this.borderStyle = value;
-				base.BorderStyle = value == BorderStyleType.BorderSingle
-					? System.Windows.Forms.BorderStyle.FixedSingle : System.Windows.Forms.BorderStyle.None;
 			}
 		}
 
@@ -189,7 +187,7 @@ namespace SimpleCharting
 		/// </summary>
 		public Axis GetAxis(int dimension, bool secondary)
 		{
-			if(this.axes == null || dimension < 0 || dimension >= this.axes.Length)
+			if(this.axes == null)
 			{
 				return null;
 			}
@@ -201,10 +199,6 @@ namespace SimpleCharting
 		/// </summary>
 		public Axis CreateSecondaryAxis(int dimension)
 		{
-			if(this.axes == null)
-			{
-				throw new InvalidOperationException("No coordinate system has been created.");
-			}
 			this.secondaryAxes[dimension] = new LineAxis();
 			this.Invalidate();
 			return this.secondaryAxes[dimension];
@@ -260,6 +254,7 @@ namespace SimpleCharting
 				dialog.Document = this.printDocument;
 				if(dialog.ShowDialog() == DialogResult.OK)
 				{
+					this.printDocument.PrintController = new StandardPrintController();
 					this.printDocument.Print();
 				}
 			}
@@ -269,6 +264,7 @@ namespace SimpleCharting
 		{
 			using(PrintPreviewDialog dialog = new PrintPreviewDialog())
 			{
+				this.printDocument.PrintController = new StandardPrintController();
 				dialog.Document = this.printDocument;
 				dialog.ShowDialog();
 			}
@@ -312,9 +308,22 @@ namespace SimpleCharting
 			this.DrawChart(g, new RectangleF(0, 0, page.Width, page.Height), this.legendOption);
 		}
 
+		/// <summary>
+		/// Mono's printer output places text apart from lines, so the chart is drawn into a bitmap
+		/// of the margin bounds (in hundredths of an inch) and the page gets the bitmap.
+		/// </summary>
 		private void printDocument_PrintPage(object sender, PrintPageEventArgs e)
 		{
-			this.DrawChart(e.Graphics, e.MarginBounds, this.PrinterLegendOption);
+			using(Bitmap bitmap = new Bitmap(e.MarginBounds.Width, e.MarginBounds.Height))
+			{
+				bitmap.SetResolution(100, 100);
+				using(Graphics g = Graphics.FromImage(bitmap))
+				{
+					g.Clear(Color.White);
+					this.DrawChart(g, new RectangleF(0, 0, bitmap.Width, bitmap.Height), this.PrinterLegendOption);
+				}
+				e.Graphics.DrawImage(bitmap, e.MarginBounds);
+			}
 			e.HasMorePages = false;
 		}
 

@@ -214,6 +214,14 @@ namespace SolutionTrackingTests
 				Assert.False(embedded.TopLevel);
 				Assert.Equal(DockStyle.Fill, embedded.Dock);
 				Assert.Equal(2, ((TreeView)embedded.Controls.Find("treeViewChartSelect", true)[0]).Nodes[0].Nodes.Count);
+
+				// The host window shows the viewer's menu, and its items reach the viewer.
+				MenuItem file = host.Menu.MenuItems[0];
+				Assert.Equal("&File", file.Text);
+				foreach (MenuItem item in file.MenuItems)
+					if (item.Text == "&Exit")
+						item.PerformClick();
+				Assert.True(embedded.IsDisposed);
 			}
 		}
 
