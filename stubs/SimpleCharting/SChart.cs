@@ -26,7 +26,6 @@ namespace SimpleCharting
 		private readonly PrintDocument printDocument = new PrintDocument();
 		private LineAxis[] axes;
 		private LineAxis[] secondaryAxes;
-		private BorderStyleType borderStyle = BorderStyleType.BorderNone;
 		private string title = "";
 		private string subTitle = "";
 		private Color titleColor = Color.Empty;
@@ -42,14 +41,7 @@ namespace SimpleCharting
 			this.printDocument.PrintPage += this.printDocument_PrintPage;
 		}
 
-		public new BorderStyleType BorderStyle
-		{
-			get { return this.borderStyle; }
-			set
-			{
-				this.borderStyle = value;
-			}
-		}
+		public new BorderStyleType BorderStyle { get; set; }
 
 		public string Title
 		{

@@ -78,7 +78,11 @@ namespace SolutionTrackingTests
 
 		private void Click(params string[] menuTexts)
 		{
-			Menu menu = this.viewer.Menu;
+			Click(this.viewer.Menu, menuTexts);
+		}
+
+		private static void Click(Menu menu, params string[] menuTexts)
+		{
 			foreach (string text in menuTexts)
 				foreach (MenuItem item in menu.MenuItems)
 					if (item.Text == text)
@@ -216,11 +220,8 @@ namespace SolutionTrackingTests
 				Assert.Equal(2, ((TreeView)embedded.Controls.Find("treeViewChartSelect", true)[0]).Nodes[0].Nodes.Count);
 
 				// The host window shows the viewer's menu, and its items reach the viewer.
-				MenuItem file = host.Menu.MenuItems[0];
-				Assert.Equal("&File", file.Text);
-				foreach (MenuItem item in file.MenuItems)
-					if (item.Text == "&Exit")
-						item.PerformClick();
+				Assert.Equal("&File", host.Menu.MenuItems[0].Text);
+				Click(host.Menu, "&File", "&Exit");
 				Assert.True(embedded.IsDisposed);
 			}
 		}
