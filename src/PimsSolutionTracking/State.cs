@@ -174,7 +174,8 @@ namespace PimsSolutionTracking
 		public abstract bool FillHashtable(OleDbDataReader reader, ref Hashtable solutionInfos);
 
 		/// <summary>
-		/// Returns false when there is no connection, it cannot be opened, or the query fails.
+		/// Returns false when there is no connection, it cannot be opened, the query fails, or
+		/// FillHashtable stops the read.
 		/// </summary>
 		public bool Read(ref Hashtable solutionInfos)
 		{
@@ -184,7 +185,7 @@ namespace PimsSolutionTracking
 			if (conn.State == System.Data.ConnectionState.Closed && !Connect())
 				return false;
 
-			bool retVal;
+			bool retVal = true;
 
 			try
 			{
@@ -205,9 +206,6 @@ namespace PimsSolutionTracking
 				}
 
 				r.Close();
-
-				// Set after the loop, so an early stop from FillHashtable still reports true.
-				retVal = true;
 			}
 			catch (OleDbException)
 			{

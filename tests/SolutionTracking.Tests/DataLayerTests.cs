@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Data.OleDb;
 using PimsSolutionTracking;
 using Xunit;
 
@@ -32,12 +33,24 @@ namespace SolutionTrackingTests
 		}
 
 		[Fact]
-		public void AFilterThatSqlRejectsMakesReadReturnFalse()
+		public void AFilterThatSqlRejectsOrAFillThatStopsMakesReadReturnFalse()
 		{
 			Hashtable rows = null;
 			QualityInfoDataSrc qualities = TestDatabase.Connect(new QualityInfoDataSrc(), path);
 			qualities.FilterString = "CaseID = = 1";
 			Assert.False(qualities.Read(ref rows));
+			Assert.False(TestDatabase.Connect(new StoppingCaseInfoDataSrc(), path).Read(ref rows));
+		}
+
+		/// <summary>
+		/// Asks the read to stop at the first row.
+		/// </summary>
+		private class StoppingCaseInfoDataSrc : CaseInfoDataSrc
+		{
+			public override bool FillHashtable(OleDbDataReader reader, ref Hashtable solutionInfos)
+			{
+				return false;
+			}
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Data.OleDb;
 using System.IO;
 using Mono.Data.Sqlite;
 using PointCheckPresent;
@@ -44,19 +45,12 @@ namespace SolutionTrackingTests
 		}
 
 		/// <summary>
-		/// Gives the data source an OLE DB connection to the file, made through the type of its
-		/// DatabaseConnection: the tests can't name the OleDb stand-in beside System.Data's own.
+		/// Gives the data source an OLE DB connection to the file.
 		/// </summary>
 		public static T Connect<T>(T source, string path) where T : AbstractDataSrc
 		{
-			source.DatabaseConnection = NewConnection(source.DatabaseConnection,
-				"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + path);
+			source.DatabaseConnection = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + path);
 			return source;
-		}
-
-		private static TConnection NewConnection<TConnection>(TConnection unused, string connectionString)
-		{
-			return (TConnection)Activator.CreateInstance(typeof(TConnection), connectionString);
 		}
 	}
 }
