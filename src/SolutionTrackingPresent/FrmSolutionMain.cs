@@ -2992,10 +2992,16 @@ namespace SolutionTrackingPresent
 								((QTValueChartNodeData)aNodeData).PoolName = focusNode.Parent.Text;
 								((QTValueChartNodeData)aNodeData).QualityName = focusNode.Text;
 							}
-							else
+							else if(focusNode.Parent.Parent.Text == "By Qualities")
 							{
 								((QTValueChartNodeData)aNodeData).PoolName = focusNode.Text;
 								((QTValueChartNodeData)aNodeData).QualityName = focusNode.Parent.Text;
+							}
+							else
+							{
+								// Other tagged quality nodes open the listing table, which a drop
+								// cannot add to a chart.
+								return;
 							}
 							dragData = aNodeData;
 							beDraggable = true;
@@ -3011,11 +3017,17 @@ namespace SolutionTrackingPresent
 									((DistributionChartNodeData)(object)aNodeData).DestinationStream = focusNode.Text;
 									((DistributionChartNodeData)(object)aNodeData).ToGroup = false;
 								}
-								else
+								else if(focusNode.Parent.Parent != null && 
+									focusNode.Parent.Parent.Text == strCoeffToPool)
 								{
 									((DistributionChartNodeData)(object)aNodeData).Pool = focusNode.Text;
 									((DistributionChartNodeData)(object)aNodeData).DestinationStream = focusNode.Parent.Text;
 									((DistributionChartNodeData)(object)aNodeData).ToGroup = true;
+								}
+								else
+								{
+									// Likewise the From/To nodes and the listing leaf.
+									return;
 								}
 								dragData = aNodeData;
 								beDraggable = true;
