@@ -3348,8 +3348,9 @@ namespace SolutionTrackingPresent
 							}
 						}
 					}
-					catch
+					catch(Exception ex)
 					{
+						MessageBox.Show(ex.Message, this.Text);
 					}
 				}
 				else
@@ -3459,8 +3460,9 @@ namespace SolutionTrackingPresent
 
 								}
 							}
-							catch
+							catch(Exception ex)
 							{
+								MessageBox.Show(ex.Message, this.Text);
 							}
 						}
 					
