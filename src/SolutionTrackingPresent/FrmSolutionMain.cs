@@ -3923,7 +3923,7 @@ namespace SolutionTrackingPresent
             float headHeight = headFont.GetHeight(g) + 1;
             float currXPos = printingReact.Left;
             float currYPos = printingReact.Top;
-            g.DrawLine(new Pen(Color.Black, 1), currXPos, currYPos, currXPos + pageSize.Width, currYPos);
+            g.DrawLine(Pens.Black, currXPos, currYPos, currXPos + pageSize.Width, currYPos);
             bool needSecRow = true;
             // Loops until no column has text left over.
             while (needSecRow)
@@ -3932,10 +3932,10 @@ namespace SolutionTrackingPresent
                 for (int ii = 0; ii < listView.Columns.Count; ii++)
                 {
                     ColumnHeader aHeader = listView.Columns[ii];
-                    g.DrawLine(new Pen(Color.Black, 1), currXPos, currYPos, currXPos, currYPos + headHeight);
+                    g.DrawLine(Pens.Black, currXPos, currYPos, currXPos, currYPos + headHeight);
                     if (ii == listView.Columns.Count - 1)
                     {
-                        g.DrawLine(new Pen(Color.Black, 1), currXPos + columnWidth[ii], currYPos, currXPos + columnWidth[ii], currYPos + headHeight);
+                        g.DrawLine(Pens.Black, currXPos + columnWidth[ii], currYPos, currXPos + columnWidth[ii], currYPos + headHeight);
                     }
                     string toDraw = columnText[ii];
                     columnText[ii] = "";
@@ -3977,7 +3977,8 @@ namespace SolutionTrackingPresent
                         alignmentForm.Alignment = StringAlignment.Center;
                     }
                     RectangleF toDrawRect = new RectangleF(currXPos, currYPos, columnWidth[ii], headHeight);
-                    g.DrawString(temp, headFont, new SolidBrush(Color.Black), toDrawRect, alignmentForm);
+                    g.DrawString(temp, headFont, Brushes.Black, toDrawRect, alignmentForm);
+                    alignmentForm.Dispose();
                     currXPos += columnWidth[ii];
                 }
                 currXPos = printingReact.Left;
@@ -3988,7 +3989,8 @@ namespace SolutionTrackingPresent
                     e.HasMorePages = false;
                 }
             }
-            g.DrawLine(new Pen(Color.Black, 1), currXPos, currYPos, currXPos + pageSize.Width, currYPos);
+            g.DrawLine(Pens.Black, currXPos, currYPos, currXPos + pageSize.Width, currYPos);
+            headFont.Dispose();
 
             Font itemFont = new Font(System.Drawing.FontFamily.GenericSansSerif, 8);
             float strHeight = itemFont.GetHeight(g) + 1;
@@ -4001,17 +4003,17 @@ namespace SolutionTrackingPresent
                     columnItemTexts[colInd] = aItem.SubItems[colInd].Text;
                 }
                 needSecRow = true;
-                g.DrawLine(new Pen(Color.Black, 1), currXPos, currYPos, currXPos + pageSize.Width, currYPos);
+                g.DrawLine(Pens.Black, currXPos, currYPos, currXPos + pageSize.Width, currYPos);
                 while (needSecRow)
                 {
                     needSecRow = false;
                     for (int colInd = 0; colInd < listView.Columns.Count; colInd++)
                     {
                         ColumnHeader aHeader = listView.Columns[colInd];
-                        g.DrawLine(new Pen(Color.Black, 1), currXPos, currYPos, currXPos, currYPos + strHeight);
+                        g.DrawLine(Pens.Black, currXPos, currYPos, currXPos, currYPos + strHeight);
                         if (colInd == listView.Columns.Count - 1)
                         {
-                            g.DrawLine(new Pen(Color.Black, 1), currXPos + columnWidth[colInd], currYPos, currXPos + columnWidth[colInd], currYPos + strHeight);
+                            g.DrawLine(Pens.Black, currXPos + columnWidth[colInd], currYPos, currXPos + columnWidth[colInd], currYPos + strHeight);
                         }
                         string toDraw = columnItemTexts[colInd];
                         columnItemTexts[colInd] = "";
@@ -4048,7 +4050,8 @@ namespace SolutionTrackingPresent
                             alignmentForm.Alignment = StringAlignment.Center;
                         }
                         RectangleF toDrawRect = new RectangleF(currXPos, currYPos, columnWidth[colInd], strHeight);
-                        g.DrawString(temp, itemFont, new SolidBrush(Color.Black), toDrawRect, alignmentForm);
+                        g.DrawString(temp, itemFont, Brushes.Black, toDrawRect, alignmentForm);
+                        alignmentForm.Dispose();
 
                         currXPos += columnWidth[colInd];
                     }
@@ -4073,17 +4076,19 @@ namespace SolutionTrackingPresent
                             {
                                 lastPrintLine = ii;
                             }
-                            g.DrawLine(new Pen(Color.Black, 1), currXPos, currYPos, currXPos + pageSize.Width, currYPos);
+                            g.DrawLine(Pens.Black, currXPos, currYPos, currXPos + pageSize.Width, currYPos);
                             e.HasMorePages = true;
+                            itemFont.Dispose();
                             return;
                         }
                     }
                 }
-                g.DrawLine(new Pen(Color.Black, 1), currXPos, currYPos, currXPos + pageSize.Width, currYPos);
+                g.DrawLine(Pens.Black, currXPos, currYPos, currXPos + pageSize.Width, currYPos);
             }
             // Reset so the next print starts at the first item.
             lastPrintLine = 0;
             e.HasMorePages = false;
+            itemFont.Dispose();
         }
 
     }
