@@ -2952,7 +2952,8 @@ namespace SolutionTrackingPresent
         }
 
 		/// <summary>
-		/// Arms a drag for the node. It fills the shared tag from the tree position the same way
+		/// Arms a drag for the node under the press, which the tree selects only when the button
+		/// is released. It fills the shared tag from the tree position the same way
 		/// AddChart does, keeps it in dragData and records a DragSize box around the press point.
 		/// </summary>
 		private void treeViewChartSelect_MouseDown(object sender, MouseEventArgs e)
@@ -2965,7 +2966,7 @@ namespace SolutionTrackingPresent
 
 			if(e.Button == MouseButtons.Left)
 			{
-				focusNode = ((TreeView)sender).SelectedNode;
+				focusNode = ((TreeView)sender).GetNodeAt(e.X, e.Y);
 
 				if(focusNode == null)
 				{

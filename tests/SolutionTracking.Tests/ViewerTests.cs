@@ -159,11 +159,12 @@ namespace SolutionTrackingTests
 		}
 
 		/// <summary>
-		/// A press on the node prepares the payload that DoDragDrop carries; the chart then gets it.
+		/// A press on the node, which the tree has not selected yet, prepares the payload that
+		/// DoDragDrop carries; the chart then gets it.
 		/// </summary>
 		private void Drop(TreeNode node)
 		{
-			this.Tree.SelectedNode = node;
+			node.EnsureVisible();
 			Raise(this.Tree, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, node.Bounds.X, node.Bounds.Y, 0));
 			Raise(this.Chart, "OnDragDrop", new DragEventArgs(new DataObject(Field("dragData")), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
 		}
