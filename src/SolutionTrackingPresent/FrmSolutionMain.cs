@@ -2475,6 +2475,12 @@ namespace SolutionTrackingPresent
 			axis1.SetLabelText(scrollNum, "");
 
 			axis1 = sChartDisplay.GetAxis(1, false);
+			// A single bar, or bars all of one height, give a zero-height range; it then starts
+			// at 0, since changes are never negative, so the bars show.
+			if(axis1.StartValue == axis1.EndValue)
+			{
+				axis1.StartValue = 0;
+			}
 			// Pads the primary range by a tenth of it at each end, so 0..10 becomes -1..11.
 			double padding = (axis1.EndValue-axis1.StartValue)/10;
 			axis1.StartValue = axis1.StartValue - padding;

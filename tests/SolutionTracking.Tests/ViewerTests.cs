@@ -311,6 +311,14 @@ namespace SolutionTrackingTests
 			Assert.Equal(1.1 / 3, this.Chart.GetAxis(1, false).EndValue, 9);
 			Assert.Equal(2, this.Chart.GetAxis(1, true).EndValue);
 
+			// Rank 1 alone, SULPOOL1's 0.75, is drawn on an axis from 0, padded.
+			Answer(() => Draw(Node("Case 1", "Quality Data", "Quality Change By Relative Change", "From...To...")), delegate(Form form)
+			{
+				DialogTests.SetText(form, "txtTo", "1");
+				Press(form, "OK");
+			});
+			Assert.Equal(-0.075, this.Chart.GetAxis(1, false).StartValue, 9);
+
 			Answer(() => Click("&Chart", "&Maximum Quality Entries"), delegate(Form form)
 			{
 				DialogTests.SetText(form, "txtMaxEntries", "2");
