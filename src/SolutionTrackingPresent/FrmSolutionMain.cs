@@ -1454,7 +1454,7 @@ namespace SolutionTrackingPresent
 
 							for(int jj = 0; jj < qualityNames.Length; jj ++)
 							{
-								poolNode.Nodes[ii].Nodes.Add(qualityNames[jj]).Tag = (ChartNodeData)nodeData;
+								poolNode.Nodes[ii].Nodes.Add(qualityNames[jj]).Tag = nodeData;
 							}
 						}
 					}
@@ -1470,7 +1470,7 @@ namespace SolutionTrackingPresent
 
 							for(int jj = 0; jj < poolNames.Length; jj ++)
 							{
-								qualityNode.Nodes[ii].Nodes.Add(poolNames[jj]).Tag = (ChartNodeData)nodeData;
+								qualityNode.Nodes[ii].Nodes.Add(poolNames[jj]).Tag = nodeData;
 							}
 						}
 					}
@@ -3020,16 +3020,16 @@ namespace SolutionTrackingPresent
 								if(focusNode.Parent.Parent != null && 
 									focusNode.Parent.Parent.Text == strCoeffFromPool)
 								{
-									((DistributionChartNodeData)(object)aNodeData).Pool = focusNode.Parent.Text;
-									((DistributionChartNodeData)(object)aNodeData).DestinationStream = focusNode.Text;
-									((DistributionChartNodeData)(object)aNodeData).ToGroup = false;
+									((DistributionChartNodeData)aNodeData).Pool = focusNode.Parent.Text;
+									((DistributionChartNodeData)aNodeData).DestinationStream = focusNode.Text;
+									((DistributionChartNodeData)aNodeData).ToGroup = false;
 								}
 								else if(focusNode.Parent.Parent != null && 
 									focusNode.Parent.Parent.Text == strCoeffToPool)
 								{
-									((DistributionChartNodeData)(object)aNodeData).Pool = focusNode.Text;
-									((DistributionChartNodeData)(object)aNodeData).DestinationStream = focusNode.Parent.Text;
-									((DistributionChartNodeData)(object)aNodeData).ToGroup = true;
+									((DistributionChartNodeData)aNodeData).Pool = focusNode.Text;
+									((DistributionChartNodeData)aNodeData).DestinationStream = focusNode.Parent.Text;
+									((DistributionChartNodeData)aNodeData).ToGroup = true;
 								}
 								else
 								{
@@ -3848,7 +3848,7 @@ namespace SolutionTrackingPresent
 			{
 				foreach(object anObj in chartNodeList.Keys)
 				{
-					if(((ChartNodeData)anObj).GetType() == typeof(QTBarChartNodeData))
+					if(anObj.GetType() == typeof(QTBarChartNodeData))
 					{
 						isXIndexInText = true;
 						break;
