@@ -720,14 +720,13 @@ namespace SolutionTrackingPresent
 										string strPeriod = periodNames[iperiod];
 										TreeNode aPeriodNode = aModelNode.Nodes.Add(strPeriod);
 
-										// These texts must stay equal to strQTbyOcc and
-										// strQTbyRel. AddChart and MouseDown choose the sort order
-										// by comparing the parent text with strQTbyOcc.
-										TreeNode leafNode = aPeriodNode.Nodes.Add("Quality Change By Occurance");
+										// AddChart and MouseDown choose the sort order by
+										// comparing the parent text with strQTbyOcc.
+										TreeNode leafNode = aPeriodNode.Nodes.Add(strQTbyOcc);
 										leafNode.Tag = new QTBarChartNodeData(key.CaseID, model, period, PIMSType.XPIMS);
 										AddBarChartNodes(leafNode);
 
-										leafNode = aPeriodNode.Nodes.Add("Quality Change By Relative Change");
+										leafNode = aPeriodNode.Nodes.Add(strQTbyRel);
 										leafNode.Tag = new QTBarChartNodeData(key.CaseID, model, period, PIMSType.XPIMS);
 										AddBarChartNodes(leafNode);
 
@@ -774,11 +773,11 @@ namespace SolutionTrackingPresent
 								}
 								else
 								{
-									TreeNode leafNode = aModelNode.Nodes.Add("Quality Change By Occurance");
+									TreeNode leafNode = aModelNode.Nodes.Add(strQTbyOcc);
 									leafNode.Tag = new QTBarChartNodeData(key.CaseID, model, "", PIMSType.MPIMS);
 									AddBarChartNodes(leafNode);
 
-									leafNode = aModelNode.Nodes.Add("Quality Change By Relative Change");
+									leafNode = aModelNode.Nodes.Add(strQTbyRel);
 									leafNode.Tag = new QTBarChartNodeData(key.CaseID, model, "", PIMSType.MPIMS);
 									AddBarChartNodes(leafNode);
 								
@@ -828,11 +827,11 @@ namespace SolutionTrackingPresent
 								string strPeriod = periodNames[iperiod];
 								TreeNode aPeriodNode = qtDataNode.Nodes.Add(strPeriod);
 
-								TreeNode leafNode = aPeriodNode.Nodes.Add("Quality Change By Occurance");
+								TreeNode leafNode = aPeriodNode.Nodes.Add(strQTbyOcc);
 								leafNode.Tag = new QTBarChartNodeData(key.CaseID, "", period, PIMSType.PPIMS);
 								AddBarChartNodes(leafNode);
 
-								leafNode = aPeriodNode.Nodes.Add("Quality Change By Relative Change");
+								leafNode = aPeriodNode.Nodes.Add(strQTbyRel);
 								leafNode.Tag = new QTBarChartNodeData(key.CaseID, "", period, PIMSType.PPIMS);
 								AddBarChartNodes(leafNode);
 
@@ -874,11 +873,11 @@ namespace SolutionTrackingPresent
 						}
 						else
 						{
-							TreeNode leafNode = qtDataNode.Nodes.Add("Quality Change By Occurance");
+							TreeNode leafNode = qtDataNode.Nodes.Add(strQTbyOcc);
 							leafNode.Tag = new QTBarChartNodeData(key.CaseID, "", "", PIMSType.PIMS);
 							AddBarChartNodes(leafNode);
 
-							leafNode = qtDataNode.Nodes.Add("Quality Change By Relative Change");
+							leafNode = qtDataNode.Nodes.Add(strQTbyRel);
 							leafNode.Tag = new QTBarChartNodeData(key.CaseID, "", "", PIMSType.PIMS);
 							AddBarChartNodes(leafNode);
 						
