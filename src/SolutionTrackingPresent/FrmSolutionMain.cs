@@ -3907,7 +3907,7 @@ namespace SolutionTrackingPresent
             Graphics g = e.Graphics;
             Size pageSize = e.MarginBounds.Size;
 
-            Rectangle printingReact = new Rectangle(e.MarginBounds.Location, pageSize);
+            Rectangle printingRect = new Rectangle(e.MarginBounds.Location, pageSize);
             string[] columnText = new string[listView.Columns.Count];
             float[] columnWidth = new float[listView.Columns.Count];
             float totalWidth = 0;
@@ -3927,8 +3927,8 @@ namespace SolutionTrackingPresent
             }
             Font headFont = new Font(System.Drawing.FontFamily.GenericSansSerif, 8, FontStyle.Bold);
             float headHeight = headFont.GetHeight(g) + 1;
-            float currXPos = printingReact.Left;
-            float currYPos = printingReact.Top;
+            float currXPos = printingRect.Left;
+            float currYPos = printingRect.Top;
             g.DrawLine(Pens.Black, currXPos, currYPos, currXPos + pageSize.Width, currYPos);
             bool needSecRow = true;
             // Loops until no column has text left over.
@@ -3987,9 +3987,9 @@ namespace SolutionTrackingPresent
                     alignmentForm.Dispose();
                     currXPos += columnWidth[ii];
                 }
-                currXPos = printingReact.Left;
+                currXPos = printingRect.Left;
                 currYPos += headHeight;
-                if (currYPos >= printingReact.Bottom)
+                if (currYPos >= printingRect.Bottom)
                 {
                     lastPrintLine = 0;
                     e.HasMorePages = false;
@@ -4061,13 +4061,13 @@ namespace SolutionTrackingPresent
 
                         currXPos += columnWidth[colInd];
                     }
-                    currXPos = printingReact.Left;
+                    currXPos = printingRect.Left;
                     currYPos += strHeight;
 
                     // The page is full. lastPrintLine moves to the next item, unless this item
                     // still had wrapped text, in which case the whole item is printed again on the
                     // next page.
-                    if (currYPos >= printingReact.Bottom)
+                    if (currYPos >= printingRect.Bottom)
                     {
                         lastPrintLine = ii + 1;
                         // The last item ended exactly at the page end, so the job is done.
