@@ -1952,7 +1952,7 @@ namespace SolutionTrackingPresent
 
 			int lastLineNum = 0;
 			string origFilter = aQualityInfo.FilterString;
-			int qtExist = 0;
+			int preMipState = 0;
 
 			string streamName = nodeData.PoolName;
 			string qtName = nodeData.QualityName;
@@ -1974,14 +1974,14 @@ namespace SolutionTrackingPresent
 					// zero means one series.
 					if(((PimsSolutionTracking.QualityInfo)qualityList.GetValue(0)).MipState != 0)
 					{
-						qtExist = 1;
+						preMipState = 1;
 					}
 					else
 					{
-						qtExist = 0;
+						preMipState = 0;
 					}
 
-					if(qtExist == 1)
+					if(preMipState == 1)
 					{
 						preMipList = new ArrayList(200);
 						postMipList = new ArrayList(200);
@@ -2002,18 +2002,18 @@ namespace SolutionTrackingPresent
 						postMipList.CopyTo(postmipQualityList);
 					}
 
-					if(qtExist == 0)
+					if(preMipState == 0)
 					{
 						premipQualityList = generalInfoDataSrc.CloneCaseQualityData(nodeData.CaseID,
-							qtExist, qualityList);
+							preMipState, qualityList);
 					}
 					else
 					{
 						premipQualityList = generalInfoDataSrc.CloneCaseQualityData(nodeData.CaseID,
-							qtExist, premipQualityList);
+							preMipState, premipQualityList);
 					}
 					int postMipListLen = 0;
-					if(qtExist > 0)
+					if(preMipState > 0)
 					{
 						postmipQualityList = generalInfoDataSrc.CloneCaseQualityData(nodeData.CaseID,
 							2, postmipQualityList);
@@ -2021,7 +2021,7 @@ namespace SolutionTrackingPresent
 						// series and postMipListLen stays 0.
 						if(postmipQualityList == null)
 						{
-							qtExist = 0;
+							preMipState = 0;
 						}
 						else
 						{
@@ -2649,14 +2649,14 @@ namespace SolutionTrackingPresent
 				string destStreamName = "";
 				string sourceModelName = "";
 				string sourcePoolName = "";
-				char [] aChar = ":".ToCharArray();
+				char [] separators = ":".ToCharArray();
 				string [] tokens;
 				// In the From branch the destination may carry a "model:stream" prefix built in
 				// BeforeExpand. "A:B" filters on DestModel A and DistDest B, while text without
 				// ':' is the stream alone. The To branch does the same with the pool.
 				if(!nodeData.ToGroup)
 				{
-					tokens = nodeData.DestinationStream.Split(aChar);
+					tokens = nodeData.DestinationStream.Split(separators);
 					if(tokens == null)
 					{
 						destStreamName = nodeData.DestinationStream;
@@ -2684,7 +2684,7 @@ namespace SolutionTrackingPresent
 				}
 				else
 				{
-					tokens = nodeData.Pool.Split(aChar);
+					tokens = nodeData.Pool.Split(separators);
 					if(tokens == null)
 					{
 						sourcePoolName = nodeData.Pool;
@@ -2711,7 +2711,7 @@ namespace SolutionTrackingPresent
 					}
 				}
 
-				int coefExist = 0;
+				int preMipState = 0;
 
 				if(aRecursiveCoef.Read(ref recursiveCoefList, true))
 				{
@@ -2719,14 +2719,14 @@ namespace SolutionTrackingPresent
 					{
 						if(((PimsSolutionTracking.DistributionInfo)recursiveCoefList.GetValue(0)).MipState != 0)
 						{
-							coefExist = 1;
+							preMipState = 1;
 						}
 						else
 						{
-							coefExist = 0;
+							preMipState = 0;
 						}
 
-						if(coefExist == 1)
+						if(preMipState == 1)
 						{
 							preMipList = new ArrayList(200);
 							postMipList = new ArrayList(200);
@@ -2747,18 +2747,18 @@ namespace SolutionTrackingPresent
 							postMipList.CopyTo(postmipRecursiveCoefList);
 						}
 
-						if(coefExist == 0)
+						if(preMipState == 0)
 						{
 							premipRecursiveCoefList = generalInfoDataSrc.CloneCaseDistributionData(nodeData.CaseID,
-								coefExist, recursiveCoefList);
+								preMipState, recursiveCoefList);
 						}
 						else
 						{
 							premipRecursiveCoefList = generalInfoDataSrc.CloneCaseDistributionData(nodeData.CaseID,
-								coefExist, premipRecursiveCoefList);
+								preMipState, premipRecursiveCoefList);
 						}
 						int postMipListLen = 0;
-						if(coefExist > 0)
+						if(preMipState > 0)
 						{
 							postmipRecursiveCoefList = generalInfoDataSrc.CloneCaseDistributionData(nodeData.CaseID,
 								2, postmipRecursiveCoefList);
@@ -3210,15 +3210,15 @@ namespace SolutionTrackingPresent
 		/// </summary>
 		private void mnuChartColorList_Click(object sender, System.EventArgs e)
 		{
-			FrmColorMarkerList proForm = new FrmColorMarkerList(this.chartColors,
+			FrmColorMarkerList colorMarkerForm = new FrmColorMarkerList(this.chartColors,
 				postMipChartColors,  markerStyles, postMipMarkerStyles);
 
-			if(proForm.ShowDialog(this) == DialogResult.OK)
+			if(colorMarkerForm.ShowDialog(this) == DialogResult.OK)
 			{
-				chartColors = proForm.ChartColors;
-				markerStyles = proForm.MarkerStyles;
-				postMipChartColors = proForm.PostMipChartColors;
-				postMipMarkerStyles = proForm.PostMipMarkerStyles;
+				chartColors = colorMarkerForm.ChartColors;
+				markerStyles = colorMarkerForm.MarkerStyles;
+				postMipChartColors = colorMarkerForm.PostMipChartColors;
+				postMipMarkerStyles = colorMarkerForm.PostMipMarkerStyles;
 			}
 		}
 
@@ -3745,9 +3745,9 @@ namespace SolutionTrackingPresent
 		/// </summary>
 		protected bool TestAddable(ChartNodeData nodeData)
 		{
-			foreach(object ahash in chartNodeList.Keys)
+			foreach(object aKey in chartNodeList.Keys)
 			{
-				if(ahash.GetType() != nodeData.GetType())
+				if(aKey.GetType() != nodeData.GetType())
 				{
 					return false;
 				}
