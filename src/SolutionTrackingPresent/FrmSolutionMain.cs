@@ -956,14 +956,14 @@ namespace SolutionTrackingPresent
 
 										if(generalInfoDataSrc.ReadDescriptions(PimsSolutionTracking.DescriptionOptionType.DistributionDest))
 										{
-											Hashtable qualities = generalInfoDataSrc.DistributionToStreamDescriptions;
-											System.Array qualityList= new string[qualities.Count];
-											qualities.Keys.CopyTo(qualityList, 0);
-											System.Array.Sort(qualityList);
+											Hashtable destinations = generalInfoDataSrc.DistributionToStreamDescriptions;
+											System.Array destinationList= new string[destinations.Count];
+											destinations.Keys.CopyTo(destinationList, 0);
+											System.Array.Sort(destinationList);
 
-											foreach(string quality in qualityList)
+											foreach(string destination in destinationList)
 											{
-												leafNode.Nodes.Add(quality);
+												leafNode.Nodes.Add(destination);
 											}
 										}
 
@@ -993,14 +993,14 @@ namespace SolutionTrackingPresent
 
 									if(generalInfoDataSrc.ReadDescriptions(PimsSolutionTracking.DescriptionOptionType.DistributionDest))
 									{
-										Hashtable qualities = generalInfoDataSrc.DistributionToStreamDescriptions;
-										System.Array qualityList= new string[qualities.Count];
-										qualities.Keys.CopyTo(qualityList, 0);
-										System.Array.Sort(qualityList);
+										Hashtable destinations = generalInfoDataSrc.DistributionToStreamDescriptions;
+										System.Array destinationList= new string[destinations.Count];
+										destinations.Keys.CopyTo(destinationList, 0);
+										System.Array.Sort(destinationList);
 
-										foreach(string quality in qualityList)
+										foreach(string destination in destinationList)
 										{
-											leafNode.Nodes.Add(quality);
+											leafNode.Nodes.Add(destination);
 										}
 									}
 
@@ -1037,14 +1037,14 @@ namespace SolutionTrackingPresent
 
 								if(generalInfoDataSrc.ReadDescriptions(PimsSolutionTracking.DescriptionOptionType.DistributionDest))
 								{
-									Hashtable qualities = generalInfoDataSrc.DistributionToStreamDescriptions;
-									System.Array qualityList= new string[qualities.Count];
-									qualities.Keys.CopyTo(qualityList, 0);
-									System.Array.Sort(qualityList);
+									Hashtable destinations = generalInfoDataSrc.DistributionToStreamDescriptions;
+									System.Array destinationList= new string[destinations.Count];
+									destinations.Keys.CopyTo(destinationList, 0);
+									System.Array.Sort(destinationList);
 
-									foreach(string quality in qualityList)
+									foreach(string destination in destinationList)
 									{
-										leafNode.Nodes.Add(quality);
+										leafNode.Nodes.Add(destination);
 									}
 								}
 
@@ -1075,14 +1075,14 @@ namespace SolutionTrackingPresent
 
 							if(generalInfoDataSrc.ReadDescriptions(PimsSolutionTracking.DescriptionOptionType.DistributionDest))
 							{
-								Hashtable qualities = generalInfoDataSrc.DistributionToStreamDescriptions;
-								System.Array qualityList= new string[qualities.Count];
-								qualities.Keys.CopyTo(qualityList, 0);
-								System.Array.Sort(qualityList);
+								Hashtable destinations = generalInfoDataSrc.DistributionToStreamDescriptions;
+								System.Array destinationList= new string[destinations.Count];
+								destinations.Keys.CopyTo(destinationList, 0);
+								System.Array.Sort(destinationList);
 
-								foreach(string quality in qualityList)
+								foreach(string destination in destinationList)
 								{
-									leafNode.Nodes.Add(quality);
+									leafNode.Nodes.Add(destination);
 								}
 							}
 
@@ -1195,24 +1195,24 @@ namespace SolutionTrackingPresent
 				// Child texts were inserted sorted in Load with the same default string comparer,
 				// which BinarySearch needs. A row whose pool is not a child gives a negative index
 				// and is skipped.
-				string[] toPoolList = new string[node.Nodes.Count];
+				string[] childTexts = new string[node.Nodes.Count];
 				for(int ii = 0; ii < node.Nodes.Count; ii ++)
 				{
-					toPoolList[ii] = node.Nodes[ii].Text;
+					childTexts[ii] = node.Nodes[ii].Text;
 				}
-				Hashtable[] toPoolHash = new Hashtable[toPoolList.Length];
-				Hashtable poolList = null;
-				if(aRecursiveCoef.Read(ref poolList))
+				Hashtable[] grandchildTexts = new Hashtable[childTexts.Length];
+				Hashtable coefList = null;
+				if(aRecursiveCoef.Read(ref coefList))
 				{
-					foreach(PimsSolutionTracking.DistributionInfo aCoefInfo in poolList.Values)
+					foreach(PimsSolutionTracking.DistributionInfo aCoefInfo in coefList.Values)
 					{
-						int ii = System.Array.BinarySearch(toPoolList, aCoefInfo.RecursedPool);
+						int ii = System.Array.BinarySearch(childTexts, aCoefInfo.RecursedPool);
 
 						if(ii >= 0)
 						{
-							if(toPoolHash[ii] == null)
+							if(grandchildTexts[ii] == null)
 							{
-								toPoolHash[ii] = new Hashtable(200);
+								grandchildTexts[ii] = new Hashtable(200);
 							}
 							
 							// Entries read "DestModel:DistDest" when a destination model is set,
@@ -1226,19 +1226,19 @@ namespace SolutionTrackingPresent
 							}
                             key += aCoefInfo.DistDest;
 							// Each recursion pass yields the same pair again; the table keeps one.
-							if(!toPoolHash[ii].ContainsKey(key))
+							if(!grandchildTexts[ii].ContainsKey(key))
 							{
-								toPoolHash[ii].Add(key, key);
+								grandchildTexts[ii].Add(key, key);
 							}
 						}
 					}
 
-					for(int ii = 0; ii < toPoolList.Length; ii ++)
+					for(int ii = 0; ii < childTexts.Length; ii ++)
 					{
-						if(toPoolHash[ii] != null)
+						if(grandchildTexts[ii] != null)
 						{
-							string[] streamList = new string[toPoolHash[ii].Count];
-							toPoolHash[ii].Keys.CopyTo(streamList, 0);
+							string[] streamList = new string[grandchildTexts[ii].Count];
+							grandchildTexts[ii].Keys.CopyTo(streamList, 0);
 							System.Array.Sort(streamList);
 							// Cleared first, so a second expand does not duplicate entries.
 							node.Nodes[ii].Nodes.Clear();
@@ -1299,24 +1299,24 @@ namespace SolutionTrackingPresent
 					// destinations, whose grandchildren read "SourceModel:RecursedPool".
 					aRecursiveCoef.FilterString += " And DestModel='" + EscapeFilterValue(nodeData.Model) + "'";
 				}
-				string[] toPoolList = new string[node.Nodes.Count];
+				string[] childTexts = new string[node.Nodes.Count];
 				for(int ii = 0; ii < node.Nodes.Count; ii ++)
 				{
-					toPoolList[ii] = node.Nodes[ii].Text;
+					childTexts[ii] = node.Nodes[ii].Text;
 				}
-				Hashtable[] toPoolHash = new Hashtable[toPoolList.Length];
-				Hashtable poolList = null;
-				if(aRecursiveCoef.Read(ref poolList))
+				Hashtable[] grandchildTexts = new Hashtable[childTexts.Length];
+				Hashtable coefList = null;
+				if(aRecursiveCoef.Read(ref coefList))
 				{
-					foreach(PimsSolutionTracking.DistributionInfo aCoefInfo in poolList.Values)
+					foreach(PimsSolutionTracking.DistributionInfo aCoefInfo in coefList.Values)
 					{
-						int ii = System.Array.BinarySearch(toPoolList, aCoefInfo.DistDest);
+						int ii = System.Array.BinarySearch(childTexts, aCoefInfo.DistDest);
 
 						if(ii >= 0)
 						{
-							if(toPoolHash[ii] == null)
+							if(grandchildTexts[ii] == null)
 							{
-								toPoolHash[ii] = new Hashtable(200);
+								grandchildTexts[ii] = new Hashtable(200);
 							}
 							
 							string key = "";
@@ -1326,19 +1326,19 @@ namespace SolutionTrackingPresent
 								key = aCoefInfo.SourceModel + ":";
 							}
 							key += aCoefInfo.RecursedPool;
-							if(!toPoolHash[ii].ContainsKey(key))
+							if(!grandchildTexts[ii].ContainsKey(key))
 							{
-								toPoolHash[ii].Add(key, key);
+								grandchildTexts[ii].Add(key, key);
 							}
 						}
 					}
 
-					for(int ii = 0; ii < toPoolList.Length; ii ++)
+					for(int ii = 0; ii < childTexts.Length; ii ++)
 					{
-						if(toPoolHash[ii] != null)
+						if(grandchildTexts[ii] != null)
 						{
-							string[] streamList = new string[toPoolHash[ii].Count];
-							toPoolHash[ii].Keys.CopyTo(streamList, 0);
+							string[] streamList = new string[grandchildTexts[ii].Count];
+							grandchildTexts[ii].Keys.CopyTo(streamList, 0);
 							System.Array.Sort(streamList);
 							node.Nodes[ii].Nodes.Clear();
 
