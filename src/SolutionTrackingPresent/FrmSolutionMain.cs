@@ -3550,6 +3550,7 @@ namespace SolutionTrackingPresent
 						" AND MipSTate = "+mipState;
 			}
 			// Items follow Hashtable order until a column is clicked.
+			listView.ListViewItemSorter = null;
 			listView.Items.Clear();
 
 			Hashtable qualityList = null;
@@ -3631,6 +3632,7 @@ namespace SolutionTrackingPresent
 						+EscapeFilterValue(nodeData.Model) + "' And Period='"+EscapeFilterValue(nodeData.Period)+"' AND RecursionPass = "+pass+
 						" AND MipSTate = "+mipState;
 			}
+			listView.ListViewItemSorter = null;
 			listView.Items.Clear();
 
 			Hashtable distrCoefList = null;

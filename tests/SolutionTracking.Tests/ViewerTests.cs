@@ -366,6 +366,10 @@ namespace SolutionTrackingTests
 			Assert.Equal(new[] { "DEST2", "DEST1" }, Column(table, 1));
 			Raise(table, "OnColumnClick", new ColumnClickEventArgs(2));
 			Assert.Equal(new[] { "DEST1", "DEST2" }, Column(table, 1));
+
+			// A table opened after a sort lists every row; an error box would be answered and fail.
+			Answer(() => Draw(Node("Case 1", "Distribution Data", "Out of Tolerance Distribution Values")), Press("OK"));
+			Assert.Equal(new[] { "POOL1 DEST1 0.400", "POOL1 DEST2 0.250" }, Rows(table));
 		}
 
 		[Fact]
